@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PicsAid.Tests
+{
+    /// <summary>
+    /// Each test gets its own settings folder (XDG_CONFIG_HOME, where Mono puts ApplicationData) and
+    /// working directory, and a timer answers the program's dialogs as a user clicks them.
+    /// </summary>
+    public abstract class WindowTest : IDisposable
+    {
+        protected readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        protected readonly List<int> dialogsSeen = new List<int>();
+        private readonly Queue<string> answers = new Queue<string>();
+        private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+        private Form answered;
+
+        protected WindowTest()
+        {
+            Directory.CreateDirectory(folder);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+            Environment.CurrentDirectory = folder;
+            timer.Interval = 20;
+            timer.Tick += AnswerDialog;
+            timer.Start();
+        }
+
+        // Each dialog that opens takes the next answer: names of its controls joined by '+', each
+        // check box ticked and each button clicked; with no answer left it is closed.
+        protected void Answer(params string[] clicks)
+        {
+            foreach (string click in clicks)
+                answers.Enqueue(click);
+        }
+
+        private void AnswerDialog(object sender, EventArgs e)
+        {
+            foreach (Form form in Application.OpenForms)
+            {
+                PicsAidDialog dialog = form as PicsAidDialog;
+                if (dialog == null || dialog == answered || !dialog.Visible)
+                    continue;
+                answered = dialog;
+                dialogsSeen.Add(dialog.dialogType);
+                if (answers.Count == 0)
+                {
+                    dialog.Close();
+                    return;
+                }
+                foreach (string name in answers.Dequeue().Split('+'))
+                {
+                    Control control = dialog.Controls[name];
+                    if (control is CheckBox)
+                        ((CheckBox)control).Checked = true;
+                    else
+                        ((Button)control).PerformClick();
+                }
+                return;
+            }
+        }
+
+        protected static void Pump()
+        {
+            for (int i = 0; i < 20; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        public void Dispose()
+        {
+            timer.Dispose();
+            Environment.CurrentDirectory = Path.GetTempPath();
+            Directory.Delete(folder, true);
+        }
+    }
+}
