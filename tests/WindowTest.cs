@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -23,7 +24,7 @@ namespace PicsAid.Tests
         protected WindowTest()
         {
             Directory.CreateDirectory(folder);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(folder, "config"));
             Environment.CurrentDirectory = folder;
             timer.Interval = 20;
             timer.Tick += AnswerDialog;
@@ -64,6 +65,15 @@ namespace PicsAid.Tests
             }
         }
 
+        // starts the window as Main does
+        protected static PicsAidWin Start()
+        {
+            PicsAidWin win = new PicsAidWin();
+            win.Show();
+            Pump();
+            return win;
+        }
+
         protected static void Pump()
         {
             for (int i = 0; i < 20; i++)
@@ -76,6 +86,8 @@ namespace PicsAid.Tests
         public void Dispose()
         {
             timer.Dispose();
+            foreach (Form form in new List<Form>(Application.OpenForms.Cast<Form>()))
+                form.Close();
             Environment.CurrentDirectory = Path.GetTempPath();
             Directory.Delete(folder, true);
         }

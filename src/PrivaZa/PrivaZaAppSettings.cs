@@ -54,7 +54,11 @@ namespace PrivaZa
 				/* Load settings */
 				if(System.IO.File.Exists(this.settingsFilePath)==true){
 					this.settings.Clear();
-					this.settings.ReadXml(this.settingsFilePath);
+					// Read from a stream, so the path is taken as a file's name and not as an address
+					// (Mono turns the backslashes of an address into slashes).
+					using(System.IO.StreamReader reader = new System.IO.StreamReader(this.settingsFilePath)){
+						this.settings.ReadXml(reader);
+					}
 					System.Collections.IEnumerator ec = this.settings.Columns.GetEnumerator();
 					for(int i=0;i<this.settings.Columns.Count;++i){
 						ec.MoveNext();
@@ -149,6 +153,10 @@ namespace PrivaZa
 		public void setDefaultSetting(string key,object value){
 			System.Data.DataRow row = null;
 			
+			// A key with no column yet gets one, typed from its value.
+			if(this.defaultSettings.Columns.Contains(key)==false){
+				this.defaultSettings.Columns.Add(key,value.GetType());
+			}
 			if(this.defaultSettings.Rows.Count==0){
 				row = this.defaultSettings.NewRow();
 				row[key] = value;

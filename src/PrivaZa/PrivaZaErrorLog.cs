@@ -59,7 +59,10 @@ namespace PrivaZa
 				if(System.IO.File.Exists(this.errorsFilePath)==true){
 					// A file that can't be read is ignored, and the new row is then added to an
 					// empty table, so the write drops the earlier entries.
-					this.ReadXml(this.errorsFilePath,System.Data.XmlReadMode.IgnoreSchema);
+					// Read from a stream, so the path is taken as a file's name and not as an address.
+					using(System.IO.StreamReader reader = new System.IO.StreamReader(this.errorsFilePath)){
+						this.ReadXml(reader,System.Data.XmlReadMode.IgnoreSchema);
+					}
 					// ReadXml may give a new "error" table, so the field is fetched again by name.
 					this.errors = this.Tables["error"];
 				}
@@ -109,7 +112,9 @@ namespace PrivaZa
 				parameters = parameters+"<errors>";
 				doc = new System.Xml.XmlDocument();
 				doc.XmlResolver = null; 
-				doc.Load(this.errorsFilePath);            
+				using(System.IO.StreamReader reader = new System.IO.StreamReader(this.errorsFilePath)){
+					doc.Load(reader);
+				}
                 node = doc.SelectSingleNode("//PrivaZa");
 				// The log's root is the DataSet name "PrivaZa"; its inner XML, the list of error
 				// rows, goes inside <errors>.
