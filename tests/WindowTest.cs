@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -72,6 +76,36 @@ namespace PicsAid.Tests
             win.Show();
             Pump();
             return win;
+        }
+
+        // lays out a stand-in device as drive E in the working directory, with blank pictures
+        protected void MakeDevice(bool photoDatabase, params string[] pictures)
+        {
+            string root = Path.Combine(folder, "E:\\");
+            Directory.CreateDirectory(Path.Combine(root, "iPod_Control"));
+            Directory.CreateDirectory(Path.Combine(root, "Photos"));
+            if (photoDatabase)
+                File.WriteAllText(Path.Combine(root, "Photos", "Photo Database"), "");
+            foreach (string picture in pictures)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(root, picture)));
+                using (Bitmap bitmap = new Bitmap(40, 30))
+                    bitmap.Save(Path.Combine(root, picture), ImageFormat.Jpeg);
+            }
+        }
+
+        // sends the window the system's message for a volume arriving or removed (mask: its drives)
+        protected static void SendDriveChange(PicsAidWin win, int change, int mask)
+        {
+            DEV_BROADCAST_VOLUME volume = new DEV_BROADCAST_VOLUME();
+            volume.dbcv_size = Marshal.SizeOf(volume);
+            volume.dbcv_devicetype = 2;
+            volume.dbcv_unitmask = mask;
+            IntPtr lParam = Marshal.AllocHGlobal(volume.dbcv_size);
+            Marshal.StructureToPtr(volume, lParam, false);
+            object[] message = { Message.Create(win.Handle, 0x219, (IntPtr)change, lParam) };
+            typeof(PicsAidWin).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(win, message);
+            Marshal.FreeHGlobal(lParam);
         }
 
         protected static void Pump()

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Data;
 using System.Drawing;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using PrivaZa;
@@ -21,6 +24,12 @@ namespace PicsAid
         internal PrivaZaAppSettings settings;
         internal PrivaZaDriveDetector driveDetector;
         internal PicsAidData data;
+        // letter of the drive whose device is loaded
+        private String deviceDrive;
+        private static readonly String[] pictureExtensions = { ".jpg", ".jpeg", ".png", ".bmp", ".gif" };
+        private ListBox listAlbums;
+        private ListView listPhotos;
+        private ImageList imageListPhotos;
 
         private System.ComponentModel.Container components = null;
 
@@ -53,13 +62,124 @@ namespace PicsAid
             for (char letter = 'A'; letter <= 'Z'; letter++)
             {
                 if (isDevice(letter.ToString()))
+                {
+                    readDevice(letter.ToString());
                     return;
+                }
             }
             if (!dontShowAgainNoDeviceDetected)
             {
                 new PicsAidDialog(this, 0, new String[0]).ShowDialog(this);
                 settings.setSetting("dontShowAgainNoDeviceDetected", dontShowAgainNoDeviceDetected);
             }
+        }
+
+        // reads the device's albums and photos into data and shows them
+        private void readDevice(String drive)
+        {
+            String root = drive + ":\\";
+            String readPath = Path.Combine(root, "Photos");
+            // without its Photo Database the iPod's database is taken as corrupted
+            if (!File.Exists(Path.Combine(readPath, "Photo Database")))
+            {
+                if (new PicsAidDialog(this, 1, new String[0]).ShowDialog(this) != DialogResult.OK)
+                    return;
+                readPath = root;
+            }
+            clearDevice();
+            deviceDrive = drive;
+            Dictionary<String, long> albumIds = new Dictionary<String, long>();
+            String[] files = Directory.GetFiles(readPath, "*", SearchOption.AllDirectories);
+            Array.Sort(files);
+            foreach (String file in files)
+            {
+                if (Array.IndexOf(pictureExtensions, Path.GetExtension(file).ToLower()) >= 0)
+                    readPhoto(file, albumIds);
+            }
+            fillPhotos(data.Tables["DevicePhotos"].Select());
+        }
+
+        // adds a photo, and the album of its folder, with its thumbnail
+        private void readPhoto(String file, Dictionary<String, long> albumIds)
+        {
+            using (Image image = Image.FromFile(file))
+            {
+                imageListPhotos.Images.Add(new Bitmap(image, imageListPhotos.ImageSize));
+            }
+            String folder = Path.GetDirectoryName(file);
+            if (!albumIds.ContainsKey(folder))
+            {
+                albumIds[folder] = data.Tables["DeviceAlbums"].Rows.Count + 1;
+                data.Tables["DeviceAlbums"].Rows.Add(albumIds[folder], Path.GetFileName(folder));
+                listAlbums.Items.Add(Path.GetFileName(folder));
+            }
+            long photoId = data.Tables["DevicePhotos"].Rows.Count + 1;
+            data.Tables["DevicePhotos"].Rows.Add(photoId, Marshal.StringToHGlobalUni(file), imageListPhotos.Images.Count - 1);
+            data.Tables["DeviceAlbumsPhotos"].Rows.Add(albumIds[folder], photoId);
+        }
+
+        // empties the tables but the copy queue, and the lists
+        private void clearDevice()
+        {
+            // the DataSet does not free what photo_obj points to
+            foreach (DataRow photo in data.Tables["DevicePhotos"].Rows)
+                Marshal.FreeHGlobal((IntPtr)photo["photo_obj"]);
+            listPhotos.Items.Clear();
+            listAlbums.Items.Clear();
+            imageListPhotos.Images.Clear();
+            data.Clear();
+            deviceDrive = null;
+        }
+
+        // shows the photos, checked when queued for copy
+        private void fillPhotos(IEnumerable<DataRow> photos)
+        {
+            listPhotos.Items.Clear();
+            foreach (DataRow photo in photos)
+            {
+                ListViewItem item = new ListViewItem(Path.GetFileName(Marshal.PtrToStringUni((IntPtr)photo["photo_obj"])), (short)photo["photo_imageindex"]);
+                item.Tag = photo;
+                item.Checked = data.Tables["DevicePhotosToCopy"].Rows.Find(photo["photo_imageindex"]) != null;
+                listPhotos.Items.Add(item);
+            }
+        }
+
+        private void listAlbums_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (listAlbums.SelectedIndex < 0)
+                return;
+            // albums are listed in the order of their ids
+            long albumId = listAlbums.SelectedIndex + 1;
+            List<DataRow> photos = new List<DataRow>();
+            foreach (DataRow link in data.Tables["DeviceAlbumsPhotos"].Rows)
+            {
+                if ((long)link["album_id"] == albumId)
+                    photos.Add(data.Tables["DevicePhotos"].Rows.Find(link["photo_id"]));
+            }
+            fillPhotos(photos);
+        }
+
+        private void listPhotos_ItemChecked(object sender, ItemCheckedEventArgs e)
+        {
+            object index = ((DataRow)e.Item.Tag)["photo_imageindex"];
+            DataRow queued = data.Tables["DevicePhotosToCopy"].Rows.Find(index);
+            if (e.Item.Checked && queued == null)
+                data.Tables["DevicePhotosToCopy"].Rows.Add(index);
+            else if (!e.Item.Checked && queued != null)
+                data.Tables["DevicePhotosToCopy"].Rows.Remove(queued);
+        }
+
+        // follows drives as they come and go
+        protected override void WndProc(ref Message m)
+        {
+            if (driveDetector.WndProc(ref m))
+            {
+                if (driveDetector.status == 1 && isDevice(driveDetector.currentDrive))
+                    readDevice(driveDetector.currentDrive);
+                else if (driveDetector.status == 0 && driveDetector.currentDrive == deviceDrive)
+                    clearDevice();
+            }
+            base.WndProc(ref m);
         }
 
         [STAThread]
@@ -84,13 +204,44 @@ namespace PicsAid
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
+            this.listAlbums = new System.Windows.Forms.ListBox();
+            this.listPhotos = new System.Windows.Forms.ListView();
+            this.imageListPhotos = new System.Windows.Forms.ImageList(this.components);
             this.SuspendLayout();
+            // 
+            // listAlbums
+            // 
+            this.listAlbums.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left)));
+            this.listAlbums.Location = new System.Drawing.Point(12, 12);
+            this.listAlbums.Name = "listAlbums";
+            this.listAlbums.Size = new System.Drawing.Size(160, 420);
+            this.listAlbums.TabIndex = 0;
+            this.listAlbums.SelectedIndexChanged += new System.EventHandler(this.listAlbums_SelectedIndexChanged);
+            // 
+            // listPhotos
+            // 
+            this.listPhotos.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+            this.listPhotos.CheckBoxes = true;
+            this.listPhotos.LargeImageList = this.imageListPhotos;
+            this.listPhotos.Location = new System.Drawing.Point(180, 12);
+            this.listPhotos.Name = "listPhotos";
+            this.listPhotos.Size = new System.Drawing.Size(568, 420);
+            this.listPhotos.TabIndex = 1;
+            this.listPhotos.UseCompatibleStateImageBehavior = false;
+            this.listPhotos.ItemChecked += new System.Windows.Forms.ItemCheckedEventHandler(this.listPhotos_ItemChecked);
+            // 
+            // imageListPhotos
+            // 
+            this.imageListPhotos.ColorDepth = System.Windows.Forms.ColorDepth.Depth32Bit;
+            this.imageListPhotos.ImageSize = new System.Drawing.Size(64, 64);
             // 
             // PicsAidWin
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(640, 480);
+            this.ClientSize = new System.Drawing.Size(760, 520);
+            this.Controls.Add(this.listPhotos);
+            this.Controls.Add(this.listAlbums);
             this.Name = "PicsAidWin";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "PicsAid";
