@@ -30,6 +30,9 @@ namespace PicsAid
         private ListBox listAlbums;
         private ListView listPhotos;
         private ImageList imageListPhotos;
+        private TextBox textCopyFolder;
+        private Button btnCopy;
+        private Label labelStatus;
 
         private System.ComponentModel.Container components = null;
 
@@ -49,6 +52,7 @@ namespace PicsAid
             isiTunesInstalled = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Apple Computer, Inc.\\iTunes") != null;
             // initialize control
             InitializeComponent();
+            textCopyFolder.Text = (String)settings.getSetting("copyFolderPath");
         }
 
         // an iPod in disk mode is a drive whose root holds iPod_Control
@@ -169,6 +173,72 @@ namespace PicsAid
                 data.Tables["DevicePhotosToCopy"].Rows.Remove(queued);
         }
 
+        private void btnCopy_Click(object sender, EventArgs e)
+        {
+            List<DataRow> photos = new List<DataRow>();
+            foreach (DataRow photo in data.Tables["DevicePhotos"].Rows)
+            {
+                if (data.Tables["DevicePhotosToCopy"].Rows.Find(photo["photo_imageindex"]) != null)
+                    photos.Add(photo);
+            }
+            if (photos.Count == 0)
+            {
+                if (new PicsAidDialog(this, 2, new String[0]).ShowDialog(this) != DialogResult.OK)
+                    return;
+                if (photosSelection == 0)
+                    photos.AddRange(data.Tables["DevicePhotos"].Select());
+                else
+                    foreach (ListViewItem item in listPhotos.Items)
+                        photos.Add((DataRow)item.Tag);
+            }
+            // nothing registers the program, so every copy runs in trial mode: 25 pictures, watermarked
+            if (new PicsAidDialog(this, 3, new String[0]).ShowDialog(this) != DialogResult.OK)
+                return;
+            if (photos.Count > 25)
+                photos.RemoveRange(25, photos.Count - 25);
+            String folder = textCopyFolder.Text;
+            Directory.CreateDirectory(folder);
+            settings.setSetting("copyFolderPath", folder);
+            int copied = 0;
+            foreach (DataRow photo in photos)
+            {
+                if (copyPhoto(Marshal.PtrToStringUni((IntPtr)photo["photo_obj"]), folder))
+                    copied++;
+            }
+            labelStatus.Text = copied + " photos copied to " + folder;
+        }
+
+        // copies a photo into folder with the trial's watermark; false when it is skipped
+        private bool copyPhoto(String source, String folder)
+        {
+            String target = Path.Combine(folder, Path.GetFileName(source));
+            if (File.Exists(target))
+            {
+                int action = fileAlreadyExistsAction;
+                if (action == 0)
+                {
+                    DialogResult result = new PicsAidDialog(this, 4, new String[] { Path.GetFileName(target) }).ShowDialog(this);
+                    action = result == DialogResult.OK ? 1 : result == DialogResult.Retry ? 3 : 2;
+                }
+                if (action == 2)
+                    return false;
+                // a similar name is the first free "name (n).ext"
+                for (int n = 1; action == 3 && File.Exists(target); n++)
+                    target = Path.Combine(folder, Path.GetFileNameWithoutExtension(source) + " (" + n + ")" + Path.GetExtension(source));
+            }
+            using (Image image = Image.FromFile(source))
+            using (Bitmap copy = new Bitmap(image))
+            {
+                using (Graphics graphics = Graphics.FromImage(copy))
+                {
+                    graphics.DrawString("PicsAid Trial", Font, Brushes.Black, 3, 3);
+                    graphics.DrawString("PicsAid Trial", Font, Brushes.White, 2, 2);
+                }
+                copy.Save(target, image.RawFormat);
+            }
+            return true;
+        }
+
         // follows drives as they come and go
         protected override void WndProc(ref Message m)
         {
@@ -207,6 +277,9 @@ namespace PicsAid
             this.listAlbums = new System.Windows.Forms.ListBox();
             this.listPhotos = new System.Windows.Forms.ListView();
             this.imageListPhotos = new System.Windows.Forms.ImageList(this.components);
+            this.textCopyFolder = new System.Windows.Forms.TextBox();
+            this.btnCopy = new System.Windows.Forms.Button();
+            this.labelStatus = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 
             // listAlbums
@@ -235,11 +308,41 @@ namespace PicsAid
             this.imageListPhotos.ColorDepth = System.Windows.Forms.ColorDepth.Depth32Bit;
             this.imageListPhotos.ImageSize = new System.Drawing.Size(64, 64);
             // 
+            // textCopyFolder
+            // 
+            this.textCopyFolder.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+            this.textCopyFolder.Location = new System.Drawing.Point(12, 445);
+            this.textCopyFolder.Name = "textCopyFolder";
+            this.textCopyFolder.Size = new System.Drawing.Size(656, 20);
+            this.textCopyFolder.TabIndex = 2;
+            // 
+            // btnCopy
+            // 
+            this.btnCopy.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnCopy.Location = new System.Drawing.Point(673, 443);
+            this.btnCopy.Name = "btnCopy";
+            this.btnCopy.Size = new System.Drawing.Size(75, 23);
+            this.btnCopy.TabIndex = 3;
+            this.btnCopy.Text = "Copy";
+            this.btnCopy.UseVisualStyleBackColor = true;
+            this.btnCopy.Click += new System.EventHandler(this.btnCopy_Click);
+            // 
+            // labelStatus
+            // 
+            this.labelStatus.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+            this.labelStatus.Location = new System.Drawing.Point(12, 480);
+            this.labelStatus.Name = "labelStatus";
+            this.labelStatus.Size = new System.Drawing.Size(736, 30);
+            this.labelStatus.TabIndex = 4;
+            // 
             // PicsAidWin
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(760, 520);
+            this.Controls.Add(this.labelStatus);
+            this.Controls.Add(this.btnCopy);
+            this.Controls.Add(this.textCopyFolder);
             this.Controls.Add(this.listPhotos);
             this.Controls.Add(this.listAlbums);
             this.Name = "PicsAidWin";
@@ -247,6 +350,7 @@ namespace PicsAid
             this.Text = "PicsAid";
             this.Shown += new System.EventHandler(this.PicsAidWin_Shown);
             this.ResumeLayout(false);
+            this.PerformLayout();
         }
     }
 }
