@@ -46,9 +46,10 @@ namespace PicsAid
             data = new PicsAidData();
             settings.setDefaultSetting("dontShowAgainNoDeviceDetected", false);
             settings.setDefaultSetting("copyFolderPath", Environment.GetFolderPath(Environment.SpecialFolder.MyPictures));
-            settings.setDefaultSetting("logsServerUrl", "http://www.errorlogs.example/support/logs_reports.php");
+            settings.setDefaultSetting("logsServerUrl", errorLog.logsServerUrl);
             settings.loadSettings();
             dontShowAgainNoDeviceDetected = (bool)settings.getSetting("dontShowAgainNoDeviceDetected");
+            errorLog.logsServerUrl = (String)settings.getSetting("logsServerUrl");
             isiTunesInstalled = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Apple Computer, Inc.\\iTunes") != null;
             // initialize control
             InitializeComponent();
@@ -93,12 +94,29 @@ namespace PicsAid
             clearDevice();
             deviceDrive = drive;
             Dictionary<String, long> albumIds = new Dictionary<String, long>();
-            String[] files = Directory.GetFiles(readPath, "*", SearchOption.AllDirectories);
+            String[] files;
+            try
+            {
+                files = Directory.GetFiles(readPath, "*", SearchOption.AllDirectories);
+            }
+            catch (Exception error)
+            {
+                reportError("Read error", "The device " + root + " could not be read.", error);
+                return;
+            }
             Array.Sort(files);
             foreach (String file in files)
             {
-                if (Array.IndexOf(pictureExtensions, Path.GetExtension(file).ToLower()) >= 0)
+                if (Array.IndexOf(pictureExtensions, Path.GetExtension(file).ToLower()) < 0)
+                    continue;
+                try
+                {
                     readPhoto(file, albumIds);
+                }
+                catch (Exception error)
+                {
+                    reportError("Read error", "The photo " + file + " could not be read.", error);
+                }
             }
             fillPhotos(data.Tables["DevicePhotos"].Select());
         }
@@ -197,15 +215,41 @@ namespace PicsAid
             if (photos.Count > 25)
                 photos.RemoveRange(25, photos.Count - 25);
             String folder = textCopyFolder.Text;
-            Directory.CreateDirectory(folder);
+            try
+            {
+                Directory.CreateDirectory(folder);
+            }
+            catch (Exception error)
+            {
+                reportError("Copy error", "The folder " + folder + " could not be created.", error);
+                return;
+            }
             settings.setSetting("copyFolderPath", folder);
             int copied = 0;
+            labelStatus.Text = "";
             foreach (DataRow photo in photos)
             {
-                if (copyPhoto(Marshal.PtrToStringUni((IntPtr)photo["photo_obj"]), folder))
-                    copied++;
+                String source = Marshal.PtrToStringUni((IntPtr)photo["photo_obj"]);
+                try
+                {
+                    if (copyPhoto(source, folder))
+                        copied++;
+                }
+                catch (Exception error)
+                {
+                    reportError("Copy error", "The photo " + source + " could not be copied.", error);
+                }
             }
-            labelStatus.Text = copied + " photos copied to " + folder;
+            // the last failure's message, if any, stays after the count
+            labelStatus.Text = copied + " photos copied to " + folder + ". " + labelStatus.Text;
+        }
+
+        // writes a failure to the day's log, sends the log to the logs server and tells the user
+        private void reportError(String title, String message, Exception error)
+        {
+            errorLog.writeLog(title, message, error.ToString(), Environment.OSVersion.ToString());
+            errorLog.sendLog(Application.ProductName, Application.ProductVersion, "");
+            labelStatus.Text = message;
         }
 
         // copies a photo into folder with the trial's watermark; false when it is skipped

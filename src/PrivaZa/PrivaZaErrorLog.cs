@@ -12,6 +12,8 @@ namespace PrivaZa
 	{	
 		public System.Data.DataTable errors;
 		public System.String	errorsFilePath;
+		// The logs server's address, which sendLog posts to.
+		public System.String	logsServerUrl = "http://www.errorlogs.example/support/logs_reports.php";
 
 		public PrivaZaErrorLog()
 		{					
@@ -94,8 +96,9 @@ namespace PrivaZa
 					return;
 				}
 				
-				/* Create parameters */
-				parameters = "xmlData=";
+				/* Create parameters: the XML is the form's xmlData field, URL-encoded when posted,
+				   since its entities hold '&' */
+				parameters = "";
 				/* Set XML Header */
 				parameters = parameters+'<'+'?'+"xml version=\"1.0\" encoding=\"UTF-8\""+'?'+'>';
 				/* Set Root */
@@ -123,10 +126,10 @@ namespace PrivaZa
 				/* Close root */
 				parameters = parameters+"</PrivaZa>";
 				
-				// A TCP connect to port 80 is tried first; if it fails the send is skipped without
-				// notice.
+				// A TCP connect to the logs server's host and port is tried first; if it fails the
+				// send is skipped without notice.
 				if(this.isInternetConnectionAvailable()==true){
-					this.httpPost("http://www.errorlogs.example/support/logs_reports.php",parameters);
+					this.httpPost(this.logsServerUrl,"xmlData="+System.Uri.EscapeDataString(parameters));
 				}
 				
 			}catch(System.Exception){
@@ -137,7 +140,8 @@ namespace PrivaZa
 			TcpClient client = null;
 			
 			try{
-				client = new TcpClient("www.errorlogs.example", 80);
+				System.Uri server = new System.Uri(this.logsServerUrl);
+				client = new TcpClient(server.Host, server.Port);
 				client.Close();
 				return true;
 			}catch(Exception){
