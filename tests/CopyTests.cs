@@ -55,15 +55,18 @@ namespace PicsAid.Tests
         }
 
         [Fact]
-        public void NoSelectionAsksWhatToCopyAndAtMost25AreCopied()
+        public void NoSelectionAsksWhatToCopyBuyCopiesNothingAndAtMost25AreCopied()
         {
             PicsAidWin win = StartCopying(Enumerable.Range(10, 26).Select(n => "Photos/A/" + n + ".jpg").ToArray());
             Answer("btnCancel");
             Copy(win);
+            // with no browser (as under Mono) a message box tells the buy page's address
+            Answer("btnWholeiPod", "btnUnlock");
+            Copy(win);
             Assert.Empty(Copied());
             Answer("btnWholeiPod", "btnOk");
             Copy(win);
-            Assert.Equal(new[] { 2, 2, 3 }, dialogsSeen);
+            Assert.Equal(new[] { 2, 2, 3, -1, 2, 3 }, dialogsSeen);
             Assert.Equal(25, Copied().Length);
         }
 

@@ -36,7 +36,8 @@ namespace PicsAid.Tests
         }
 
         // Each dialog that opens takes the next answer: names of its controls joined by '+', each
-        // check box ticked and each button clicked; with no answer left it is closed.
+        // check box ticked and each button clicked; with no answer left it is closed. A message
+        // box is seen as -1 and closed.
         protected void Answer(params string[] clicks)
         {
             foreach (string click in clicks)
@@ -47,24 +48,29 @@ namespace PicsAid.Tests
         {
             foreach (Form form in Application.OpenForms)
             {
-                PicsAidDialog dialog = form as PicsAidDialog;
-                if (dialog == null || dialog == answered || !dialog.Visible)
+                if (form is PicsAidWin || form == answered || !form.Visible)
                     continue;
-                answered = dialog;
-                dialogsSeen.Add(dialog.dialogType);
-                if (answers.Count == 0)
+                answered = form;
+                PicsAidDialog dialog = form as PicsAidDialog;
+                dialogsSeen.Add(dialog == null ? -1 : dialog.dialogType);
+                if (dialog == null || answers.Count == 0)
                 {
-                    dialog.Close();
+                    form.Close();
                     return;
                 }
-                foreach (string name in answers.Dequeue().Split('+'))
+                string[] names = answers.Dequeue().Split('+');
+                // clicked once the tick is over, since Mono's timer does not tick inside its own tick
+                dialog.BeginInvoke((MethodInvoker)delegate
                 {
-                    Control control = dialog.Controls[name];
-                    if (control is CheckBox)
-                        ((CheckBox)control).Checked = true;
-                    else
-                        ((Button)control).PerformClick();
-                }
+                    foreach (string name in names)
+                    {
+                        Control control = dialog.Controls[name];
+                        if (control is CheckBox)
+                            ((CheckBox)control).Checked = true;
+                        else
+                            ((Button)control).PerformClick();
+                    }
+                });
                 return;
             }
         }
