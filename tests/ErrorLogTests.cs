@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
+using System.Web;
 using System.Windows.Forms;
 using Xunit;
 
@@ -31,7 +32,7 @@ namespace PicsAid.Tests
             new PicsAidWin().settings.setSetting("logsServerUrl", url + "logs");
             MakeDevice(true, "Photos/A/a.jpg");
             PicsAidWin win = Start();
-            string notAFolder = Path.Combine(folder, "file");
+            string notAFolder = Path.Combine(folder, "Tom & Jerry");
             File.WriteAllText(notAFolder, "");
             win.Controls["textCopyFolder"].Text = notAFolder;
             Answer("btnWholeiPod", "btnOk");
@@ -41,7 +42,8 @@ namespace PicsAid.Tests
             Assert.Contains("could not be created", win.Controls["labelStatus"].Text);
             Assert.Contains("<title>Copy error</title>", File.ReadAllText(win.errorLog.errorsFilePath));
             Assert.True(received.Wait(10000));
-            string xmlData = Uri.UnescapeDataString(received.Result.Substring("xmlData=".Length));
+            // read as a form, the way the logs server reads it
+            string xmlData = HttpUtility.ParseQueryString(received.Result)["xmlData"];
             Assert.Matches("^<\\?xml.*<errors><error>.*<title>Copy error</title>.*</errors></PrivaZa>$", xmlData.Replace("\n", " "));
         }
     }

@@ -346,7 +346,7 @@ namespace PicsAid
             // 
             // btnHardRecoveryInfo
             // 
-            this.btnHardRecoveryInfo.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.btnHardRecoveryInfo.DialogResult = System.Windows.Forms.DialogResult.None;
             this.btnHardRecoveryInfo.Location = new System.Drawing.Point(110, 112);
             this.btnHardRecoveryInfo.Margin = new System.Windows.Forms.Padding(2, 3, 2, 3);
             this.btnHardRecoveryInfo.Name = "btnHardRecoveryInfo";

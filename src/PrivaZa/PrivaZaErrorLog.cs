@@ -181,7 +181,12 @@ namespace PrivaZa
 				
 				System.IO.StreamReader sr = new System.IO.StreamReader(response.GetResponseStream());
 				
-				return sr.ReadToEnd().Trim();
+				try{
+					return sr.ReadToEnd().Trim();
+				}finally{
+					sr.Close();
+					response.Close();
+				}
 			}catch(System.Net.WebException){
 			}
 			return null;            
