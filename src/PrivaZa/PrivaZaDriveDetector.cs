@@ -39,10 +39,7 @@ namespace PrivaZa
 			int devType;
 			DEV_BROADCAST_VOLUME dbv = null;
 			
-			dbv = null;
-			
-			// 537 is WM_DEVICECHANGE (0x219).
-			if (m.Msg == 537)
+			if (m.Msg == WM_DEVICECHANGE)
 			{
 				switch (m.WParam.ToInt32())
 				{
@@ -66,14 +63,10 @@ namespace PrivaZa
 						devType = Marshal.ReadInt32(m.LParam, 4);
 						if (devType == DBT_DEVTYP_VOLUME)
 						{
-							devType = Marshal.ReadInt32(m.LParam, 4);
-							if (devType == DBT_DEVTYP_VOLUME)
-							{
-								dbv = (DEV_BROADCAST_VOLUME)Marshal.PtrToStructure(m.LParam, typeof(DEV_BROADCAST_VOLUME));
-								this.currentDrive = this.DriveMaskToLetter(dbv.dbcv_unitmask);
-								this.status = 0;
-								return true;
-							}
+							dbv = (DEV_BROADCAST_VOLUME)Marshal.PtrToStructure(m.LParam, typeof(DEV_BROADCAST_VOLUME));
+							this.currentDrive = this.DriveMaskToLetter(dbv.dbcv_unitmask);
+							this.status = 0;
+							return true;
 						}
 						break;
 				}
@@ -89,7 +82,6 @@ namespace PrivaZa
 			string letter = null;
 			string drives = null;
 			
-			letter = null;
 			drives = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
 			// Counts how many times the mask can be halved, giving the index of its highest set
 			// bit: mask 0x10 (bit 4) gives "E". If several bits are set, only the highest drive is
