@@ -13,11 +13,8 @@ internal class PicsAidData : System.Data.DataSet
 		System.Data.DataColumn[] PrimaryKeyDevicePhotos = null;
 		System.Data.DataColumn[] PrimaryKeyDevicePhotosToCopy = null;
 		System.Data.DataColumn[] PrimaryKeyDeviceAlbumsPhotos = null;
-		
-		PrimaryKeyDevicePhotosToCopy = null;PrimaryKeyDevicePhotos = null;
-		PrimaryKeyDeviceAlbumsPhotos = null;
 		System.Data.DataColumn column2 = null;
-		column2 = null;PrimaryKeyDeviceAlbumsPhotos = null;
+		
 		bool complete = false;
 		try{
 			
