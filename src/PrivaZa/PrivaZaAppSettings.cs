@@ -2,9 +2,6 @@ namespace PrivaZa
 {
 	using System;
 	using System.Data;
-	using System.Net.Sockets;
-	using System.Collections;
-	using System.Windows.Forms;
 		
 	/// <summary>
 	/// Settings live in the first row of "AppSettings"; "AppDefaultSettings" supplies defaults and
@@ -39,16 +36,10 @@ namespace PrivaZa
 		
 		public bool loadSettings(){
 			try{
-				System.Data.DataColumn c;
-				System.Data.DataColumn cd = null;
-								
 				/* Load default settings */
-				System.Collections.IEnumerator ecd = this.defaultSettings.Columns.GetEnumerator();
 				// Copies the default table's columns with their names and types into the settings
 				// table, so every default key can be read and written.
-				for(int i=0;i<this.defaultSettings.Columns.Count;++i){
-					ecd.MoveNext();
-					cd = (System.Data.DataColumn)ecd.Current;
+				foreach(System.Data.DataColumn cd in this.defaultSettings.Columns){
 					this.settings.Columns.Add(cd.ColumnName,cd.DataType);
 				}
 				/* Load settings */
@@ -59,10 +50,7 @@ namespace PrivaZa
 					using(System.IO.StreamReader reader = new System.IO.StreamReader(this.settingsFilePath)){
 						this.settings.ReadXml(reader);
 					}
-					System.Collections.IEnumerator ec = this.settings.Columns.GetEnumerator();
-					for(int i=0;i<this.settings.Columns.Count;++i){
-						ec.MoveNext();
-						c = (System.Data.DataColumn)ec.Current;
+					foreach(System.Data.DataColumn c in this.settings.Columns){
 						// A column missing from the XML file reads back as DBNull and is filled
 						// from the defaults, so files written before a default existed still load.
 						if(System.Convert.IsDBNull(this.getSetting(c.ColumnName))==true){
@@ -73,10 +61,7 @@ namespace PrivaZa
 				}
 				/* Load default settings */
 				else{
-					System.Collections.IEnumerator ec = this.settings.Columns.GetEnumerator();
-					for(int i=0;i<this.settings.Columns.Count;++i){
-						ec.MoveNext();
-						c = (System.Data.DataColumn)ec.Current;
+					foreach(System.Data.DataColumn c in this.settings.Columns){
 						// With no file yet, every column takes its default, and each setSetting
 						// call writes the file again.
 						this.setSetting(c.ColumnName,this.getDefaultSetting(c.ColumnName));
