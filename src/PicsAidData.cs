@@ -69,7 +69,7 @@ internal class PicsAidData : System.Data.DataSet
 	/// This hides DataSet.Clear and leaves DevicePhotosToCopy untouched, so the copy queue survives
 	/// a refresh.
 	/// </summary>
-	public void Clear(){
+	public new void Clear(){
 		this.Tables["DeviceAlbums"].Clear();
 		this.Tables["DeviceAlbumsPhotos"].Clear();
 		this.Tables["DevicePhotos"].Clear();
