@@ -160,7 +160,6 @@ namespace PrivaZa
 			// Text is encoded as ASCII first, so non-ASCII characters are already '?' before the
 			// conversion to UTF-8.
 			data=System.Text.Encoding.Convert (System.Text.Encoding.Default, System.Text.Encoding.UTF8, System.Text.Encoding.ASCII.GetBytes(parameters));
-			postStream = null;
 			try{
 				req.ContentLength = data.Length;
 				postStream = req.GetRequestStream();
