@@ -18,7 +18,7 @@ namespace PicsAid.Tests
             win.photosSelection = -1;
             Assert.Equal(DialogResult.OK, Ask(win, 2, "btnWholeiPod"));
             Assert.Equal(0, win.photosSelection);
-            Assert.Equal(DialogResult.OK, Ask(win, 2, "btnAllDisplayedTracks"));
+            Assert.Equal(DialogResult.OK, Ask(win, 2, "btnAllDisplayedPhotos"));
             Assert.Equal(1, win.photosSelection);
         }
 

@@ -26,7 +26,7 @@ namespace PicsAid
         private Label labelMessage;
         private Label labelTitle;
         private CheckBox checkDontShowAgain;
-        private Button btnAllDisplayedTracks;
+        private Button btnAllDisplayedPhotos;
         private Button btnWholeiPod;
         private Button btnHardRecovery;
 
@@ -47,7 +47,7 @@ namespace PicsAid
             {
                 btnCancel.Visible = false;
                 btnWholeiPod.Visible = false;
-                btnAllDisplayedTracks.Visible = false;
+                btnAllDisplayedPhotos.Visible = false;
                 btnOk.Visible = true;
                 btnMoreInfoOnDiskMode.Visible = true;
                 checkDontShowAgain.Visible = true;
@@ -70,7 +70,7 @@ namespace PicsAid
             {
                 btnCancel.Visible = true;
                 btnWholeiPod.Visible = false;
-                btnAllDisplayedTracks.Visible = false;
+                btnAllDisplayedPhotos.Visible = false;
                 btnOk.Visible = false;
                 btnMoreInfoOnDiskMode.Visible = false;
                 checkDontShowAgain.Visible = false;
@@ -89,7 +89,7 @@ namespace PicsAid
             {
                 btnCancel.Visible = true;
                 btnWholeiPod.Visible = true;
-                btnAllDisplayedTracks.Visible = true;
+                btnAllDisplayedPhotos.Visible = true;
                 btnOk.Visible = false;
                 btnMoreInfoOnDiskMode.Visible = false;
                 checkDontShowAgain.Visible = false;
@@ -107,7 +107,7 @@ namespace PicsAid
             {
                 btnCancel.Visible = false;
                 btnWholeiPod.Visible = false;
-                btnAllDisplayedTracks.Visible = false;
+                btnAllDisplayedPhotos.Visible = false;
                 btnOk.Visible = true;
                 btnMoreInfoOnDiskMode.Visible = false;
                 checkDontShowAgain.Visible = false;
@@ -126,7 +126,7 @@ namespace PicsAid
             {
                 btnCancel.Visible = false;
                 btnWholeiPod.Visible = false;
-                btnAllDisplayedTracks.Visible = false;
+                btnAllDisplayedPhotos.Visible = false;
                 btnOk.Visible = false;
                 btnMoreInfoOnDiskMode.Visible = false;
                 checkDontShowAgain.Visible = false;
@@ -169,7 +169,7 @@ namespace PicsAid
             this.labelMessage = new System.Windows.Forms.Label();
             this.labelTitle = new System.Windows.Forms.Label();
             this.checkDontShowAgain = new System.Windows.Forms.CheckBox();
-            this.btnAllDisplayedTracks = new System.Windows.Forms.Button();
+            this.btnAllDisplayedPhotos = new System.Windows.Forms.Button();
             this.btnWholeiPod = new System.Windows.Forms.Button();
             this.btnHardRecovery = new System.Windows.Forms.Button();
             this.btnUnlock = new System.Windows.Forms.Button();
@@ -250,17 +250,17 @@ namespace PicsAid
             this.checkDontShowAgain.UseVisualStyleBackColor = true;
             this.checkDontShowAgain.CheckedChanged += new System.EventHandler(this.checkDontShowAgain_CheckedChanged);
             // 
-            // btnAllDisplayedTracks
+            // btnAllDisplayedPhotos
             // 
-            this.btnAllDisplayedTracks.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.btnAllDisplayedTracks.Location = new System.Drawing.Point(98, 112);
-            this.btnAllDisplayedTracks.Margin = new System.Windows.Forms.Padding(2, 3, 2, 3);
-            this.btnAllDisplayedTracks.Name = "btnAllDisplayedTracks";
-            this.btnAllDisplayedTracks.Size = new System.Drawing.Size(114, 23);
-            this.btnAllDisplayedTracks.TabIndex = 11;
-            this.btnAllDisplayedTracks.Text = "All Displayed Photos";
-            this.btnAllDisplayedTracks.UseVisualStyleBackColor = true;
-            this.btnAllDisplayedTracks.Click += new System.EventHandler(this.btnAllDisplayedTracks_Click);
+            this.btnAllDisplayedPhotos.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.btnAllDisplayedPhotos.Location = new System.Drawing.Point(98, 112);
+            this.btnAllDisplayedPhotos.Margin = new System.Windows.Forms.Padding(2, 3, 2, 3);
+            this.btnAllDisplayedPhotos.Name = "btnAllDisplayedPhotos";
+            this.btnAllDisplayedPhotos.Size = new System.Drawing.Size(114, 23);
+            this.btnAllDisplayedPhotos.TabIndex = 11;
+            this.btnAllDisplayedPhotos.Text = "All Displayed Photos";
+            this.btnAllDisplayedPhotos.UseVisualStyleBackColor = true;
+            this.btnAllDisplayedPhotos.Click += new System.EventHandler(this.btnAllDisplayedPhotos_Click);
             // 
             // btnWholeiPod
             // 
@@ -370,7 +370,7 @@ namespace PicsAid
             this.Controls.Add(this.btnUnlock);
             this.Controls.Add(this.btnHardRecovery);
             this.Controls.Add(this.btnWholeiPod);
-            this.Controls.Add(this.btnAllDisplayedTracks);
+            this.Controls.Add(this.btnAllDisplayedPhotos);
             this.Controls.Add(this.checkDontShowAgain);
             this.Controls.Add(this.btnMoreInfoOnDiskMode);
             this.Controls.Add(this.btnCancel);
@@ -407,7 +407,7 @@ namespace PicsAid
             Close();
         }
 
-        private void btnAllDisplayedTracks_Click(object sender, EventArgs e)
+        private void btnAllDisplayedPhotos_Click(object sender, EventArgs e)
         {
             mainWin.photosSelection = 1;
             Close();
