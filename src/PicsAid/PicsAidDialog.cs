@@ -394,7 +394,7 @@ namespace PicsAid
 
         private void btnMoreInfoOnDiskMode_Click(object sender, EventArgs e)
         {
-            Module1.OpenWebPage("http://www.vendor.example/general-support/itunes-guides/enable-disk-use", this);
+            PicsAidHelpers.OpenWebPage("http://www.vendor.example/general-support/itunes-guides/enable-disk-use", this);
         }
 
         /// <summary>
@@ -425,7 +425,7 @@ namespace PicsAid
 
         private void btnHardRecoveryInfo_Click(object sender, EventArgs e)
         {
-            Module1.OpenWebPage("", this);
+            PicsAidHelpers.OpenWebPage("", this);
         }
 
         /// <summary>
@@ -444,7 +444,7 @@ namespace PicsAid
         /// </summary>
         private void btnMoreInfoOnThisSetting_Click(object sender, EventArgs e)
         {
-            Module1.OpenWebPage("", this);
+            PicsAidHelpers.OpenWebPage("", this);
             Close();
         }
 
@@ -455,7 +455,7 @@ namespace PicsAid
 
         private void btnUnlock_Click(object sender, EventArgs e)
         {
-            Module1.OpenWebPage("http://www.vendor.example/products/picsaid/buy", this);
+            PicsAidHelpers.OpenWebPage("http://www.vendor.example/products/picsaid/buy", this);
             Close();
         }
 

@@ -7,7 +7,7 @@ namespace PicsAid
     /// <summary>
     /// Helpers shared by the program's forms.
     /// </summary>
-    public static class Module1
+    public static class PicsAidHelpers
     {
         // opens the address in the default browser; where none opens, tells the user the address
         public static void OpenWebPage(String url, IWin32Window owner)
